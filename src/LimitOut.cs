@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Trigger volume that ends the episode as a crash when the vehicle's underside enters it.
+/// </summary>
+public class LimitOut : MonoBehaviour {
+
+	void OnTriggerEnter(Collider col){
+		if(col.GetComponent<Collider>().tag == "Underside") {
+			PlayerPrefs.SetString("GameOver", "Crashed");
+			Application.LoadLevelAsync("GameOver");
+
+		}
+	}
+}
