@@ -41,7 +41,7 @@ public class LevelSelectionManager : MonoBehaviour {
 		_Loading.SetActive (true);
 		// Starts at 1 and keeps the last match, so with ten or more children a name like
 		// "Episode12" ends on 12 after first matching 1 and 2.
-		for(int i=1; i<_Episode_Container.transform.childCount;i++){
+		for(int i=1; i<=_Episode_Container.transform.childCount;i++){
 			if (Episode_Name.Contains (i.ToString ())) {
 				PlayerPrefs.SetInt("CurrentEpisode", i);
 			}

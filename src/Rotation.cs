@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// On the HUD; ParkingManager switches it off while the vehicle is parked.
+/// </summary>
+public class Rotation : MonoBehaviour {
+}
