@@ -13,7 +13,6 @@ using UnityEngine.SceneManagement;
 public static class Host {
 	public static string scene;
 	static List<GameObject> objects = new List<GameObject> ();
-	static List<GameObject> triggers = new List<GameObject> ();
 
 	static void Main () {
 		Load ("Menu");
@@ -45,7 +44,7 @@ public static class Host {
 		}
 		if (words[0] == "enter") {
 			var underside = GameObject.FindGameObjectWithTag ("Underside");
-			var trigger = triggers.FirstOrDefault (t => t.name == words[1] && t.activeInHierarchy && t.GetComponent<BoxCollider> ().enabled);
+			var trigger = objects.FirstOrDefault (t => t.name == words[1] && t.activeInHierarchy && t.GetComponent<BoxCollider> ()?.enabled == true);
 			if (underside == null || trigger == null)
 				Console.WriteLine ("no " + words[1] + " to enter");
 			else
@@ -118,7 +117,6 @@ public static class Host {
 			parking.Map = map;
 			parking.Traffic = traffic;
 			t.AddComponent<BoxCollider> ();
-			triggers.Add (t);
 		}
 		return row;
 	}
@@ -126,7 +124,6 @@ public static class Host {
 	static void Build (string name) {
 		scene = name;
 		objects.Clear ();
-		triggers.Clear ();
 		switch (name) {
 		case "Menu":
 			Make ("Menu").AddComponent<MenuManager> ()._Loading = Make ("Loading", null, false);
@@ -168,7 +165,6 @@ public static class Host {
 			var limitOut = Make ("LimitOut");
 			limitOut.AddComponent<LimitOut> ();
 			limitOut.AddComponent<BoxCollider> ();
-			triggers.Add (limitOut);
 			var game = Make ("GameManager").AddComponent<GameManager> ();
 			game.horn = new AudioClip { name = "horn" };
 			game._Pause_Screen = Make ("PauseScreen", null, false);
