@@ -48,12 +48,12 @@ public class GameManager : MonoBehaviour {
 		// Upper bound is exclusive: expects at least 10 pickup stops.
 		_Station_Pickup_Flag = Random.Range(0,10);
 		_Pickup_Stops.transform.GetChild(_Station_Pickup_Flag).gameObject.SetActive(true);
-		FindObjectOfType<LookTar>()._Tar = _Pickup_Stops.transform.GetChild(_Station_Pickup_Flag).transform.GetChild(3).transform;
+		FindObjectOfType<LookTar>()._Tar = _Pickup_Stops.transform.GetChild(_Station_Pickup_Flag).GetChild(3);
 		// Picks one of children 3, 4 or 5 as spawn; the vehicle slots at those indices double as
 		// spawn points.
 		location = Random.Range(3,6);
-		_Limos.transform.GetChild (PlayerPrefs.GetInt ("Auto")).transform.position = _Limos.transform.GetChild (location).transform.position;
-		_Limos.transform.GetChild (PlayerPrefs.GetInt ("Auto")).transform.rotation = _Limos.transform.GetChild (location).transform.rotation;
+		_Limos.transform.GetChild (PlayerPrefs.GetInt ("Auto")).position = _Limos.transform.GetChild (location).position;
+		_Limos.transform.GetChild (PlayerPrefs.GetInt ("Auto")).rotation = _Limos.transform.GetChild (location).rotation;
 
 	}
 	
@@ -64,7 +64,7 @@ public class GameManager : MonoBehaviour {
 		_Station_Drop_Flag = Random.Range(0,2);
 		_Drop_Stops.transform.GetChild(_Station_Drop_Flag).gameObject.SetActive(true);
 		_Drop_Stops.transform.GetChild(_Station_Drop_Flag).gameObject.SetActive(true);
-		FindObjectOfType<LookTar>()._Tar = _Drop_Stops.transform.GetChild(_Station_Drop_Flag).transform.GetChild(4).transform;
+		FindObjectOfType<LookTar>()._Tar = _Drop_Stops.transform.GetChild(_Station_Drop_Flag).GetChild(4);
 	}
 	
 	public void _Pause(){

@@ -32,7 +32,7 @@ public class GameOver : MonoBehaviour {
 			// older episode never unlocks again; capped at 20 episodes.
 			if (PlayerPrefs.GetInt ("UnlockedEpisodes") == PlayerPrefs.GetInt ("CurrentEpisode") && PlayerPrefs.GetInt ("UnlockedEpisodes") < 20) {
 				PlayerPrefs.SetInt ("UnlockedEpisodes", PlayerPrefs.GetInt ("UnlockedEpisodes") + 1);
-				Next.GetComponent<Button> ().interactable = true;
+				Next.interactable = true;
 			}
 		} else if (PlayerPrefs.GetString ("GameOver") == "Crashed") {
 			_Episode_Failed.SetActive (true);
@@ -42,7 +42,7 @@ public class GameOver : MonoBehaviour {
 		// Also enables Next when replaying an older episode, since a later one is already
 		// unlocked.
 		if (PlayerPrefs.GetInt ("UnlockedEpisodes") > PlayerPrefs.GetInt ("CurrentEpisode")) {
-			Next.GetComponent<Button> ().interactable = true;
+			Next.interactable = true;
 		}
 		
 		_Total_Earning.text = PlayerPrefs.GetInt ("TotalEarning").ToString ();

@@ -16,7 +16,7 @@ public class MySelectionScript : MonoBehaviour
 	
 	#region Public Variables
 	public GameObject Container;
-	public UnityEngine.UI.Button _Next;
+	public Button _Next;
 	public GameObject _Buy;
 	public Text AutoPrice;
 	#endregion
@@ -67,8 +67,8 @@ public class MySelectionScript : MonoBehaviour
 	
 	public void Buy_Or_NotBough()
 	{
-		AutoPrice.text = PlayerPrefs.GetInt ("Cost" + Container.transform.GetChild (index).name.ToString ()).ToString ();
-		if (PlayerPrefs.GetInt (Container.transform.GetChild (index).name.ToString () + index.ToString ()) == 1) {
+		AutoPrice.text = PlayerPrefs.GetInt ("Cost" + Container.transform.GetChild (index).name).ToString ();
+		if (PlayerPrefs.GetInt (Container.transform.GetChild (index).name + index.ToString ()) == 1) {
 			_Next.interactable = true;
 		}
 	}

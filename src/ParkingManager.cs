@@ -39,16 +39,16 @@ public class ParkingManager : MonoBehaviour {
 	void Update () {
 		if (pickup_check == true) {
 			// Walks the passenger group (sibling child 2) forward while boarding or leaving.
-			transform.parent.GetChild (2).transform.Translate (Vector3.forward * Time.deltaTime);
+			transform.parent.GetChild (2).Translate (Vector3.forward * Time.deltaTime);
 		}
 		
 		if (drope_check == true) {
-			transform.parent.GetChild (2).transform.Translate (Vector3.forward * Time.deltaTime);
+			transform.parent.GetChild (2).Translate (Vector3.forward * Time.deltaTime);
 		}
 	}
 	
 	void OnTriggerEnter(Collider col){
-		if(col.GetComponent<Collider>().tag == "Underside") {
+		if(col.tag == "Underside") {
 			
 			vcol = col.gameObject;
 			// Disabling its own collider stops a second parking from triggering again.
@@ -75,15 +75,15 @@ public class ParkingManager : MonoBehaviour {
 			
 			Hud.transform.GetChild(17).gameObject.SetActive(true);
 			// Snaps the vehicle to the stop's marker at sibling child 5.
-			col.transform.parent.parent.transform.position = transform.parent.GetChild(5).transform.position;
-			col.transform.parent.parent.transform.rotation = transform.parent.GetChild(5).transform.rotation;
+			col.transform.parent.parent.position = transform.parent.GetChild(5).position;
+			col.transform.parent.parent.rotation = transform.parent.GetChild(5).rotation;
 
 			rig_Body = col.transform.parent.parent.gameObject.GetComponent<Rigidbody> ();
 			transform.parent.GetChild(0).gameObject.SetActive(true);
-			Control.gameObject.SetActive(false);
+			Control.SetActive(false);
 			Hud.transform.GetComponent<Rotation>().enabled = false;
-			Map.gameObject.SetActive(false);
-			Traffic.gameObject.SetActive(false);
+			Map.SetActive(false);
+			Traffic.SetActive(false);
 			// Runs for both stop types, so a drop also awards 500 and calls Set_Drop_Stop before
 			// Complete loads the game-over scene.
 			StartCoroutine("Auto_Resume");
@@ -123,7 +123,7 @@ public class ParkingManager : MonoBehaviour {
 	
 	IEnumerator Auto_Resume() {
 		yield return new WaitForSeconds(4);
-		Control.gameObject.SetActive(true);
+		Control.SetActive(true);
 		// Each stop adds 500 to the saved total; Earning stays 500 whatever the number of stops.
 		PlayerPrefs.SetInt ("TotalEarning", PlayerPrefs.GetInt ("TotalEarning") + 500);
 		PlayerPrefs.SetInt ("Earning", 500);
@@ -141,10 +141,10 @@ public class ParkingManager : MonoBehaviour {
 		vcol.transform.parent.parent.GetChild(7).gameObject.SetActive(false);
 		transform.parent.GetChild(0).gameObject.SetActive(false);
 		transform.parent.GetChild(1).gameObject.SetActive(false);
-		FindObjectOfType<GameManager>().GetComponent<GameManager>().Set_Drop_Stop ();
+		FindObjectOfType<GameManager>().Set_Drop_Stop ();
 		Hud.transform.GetComponent<Rotation>().enabled = true;
-		Map.gameObject.SetActive(true);
-		Traffic.gameObject.SetActive(true);
+		Map.SetActive(true);
+		Traffic.SetActive(true);
 		pickup_check = false;
 		StopCoroutine("Auto_Resume");
 	}
