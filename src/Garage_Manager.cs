@@ -95,8 +95,7 @@ public class Garage_Manager : MonoBehaviour
 	
 	IEnumerator Load_Back_Menu ()
 	{
-		AsyncOperation asyn = SceneManager.LoadSceneAsync("Menu");
-		yield return asyn;
+		yield return SceneManager.LoadSceneAsync("Menu");
 	}
 
 	public void Next()
@@ -109,8 +108,7 @@ public class Garage_Manager : MonoBehaviour
 	
 	IEnumerator Load_Next ()
 	{
-		AsyncOperation asyn = SceneManager.LoadSceneAsync("EpisodeSelection");
-		yield return asyn;
+		yield return SceneManager.LoadSceneAsync("EpisodeSelection");
 	}
 	public void Bought_Or_Not_Check()
 	{

@@ -52,13 +52,11 @@ public class LevelSelectionManager : MonoBehaviour {
 
 	IEnumerator Load_Episode ()
 	{
-		AsyncOperation asyn = SceneManager.LoadSceneAsync("Episode1");
-		yield return asyn;
+		yield return SceneManager.LoadSceneAsync("Episode1");
 	}
 
 	IEnumerator Load_Garage ()
 	{
-		AsyncOperation asyn = SceneManager.LoadSceneAsync("Garage");
-		yield return asyn;
+		yield return SceneManager.LoadSceneAsync("Garage");
 	}
 }

@@ -61,8 +61,7 @@ public class MySelectionScript : MonoBehaviour
 	
 	IEnumerator Load_Next()
 	{
-		AsyncOperation asyn = SceneManager.LoadSceneAsync("EpisodeSelection");
-		yield return asyn;
+		yield return SceneManager.LoadSceneAsync("EpisodeSelection");
 	}
 	
 	public void Buy_Or_NotBough()
