@@ -15,8 +15,8 @@ public class GameManager : MonoBehaviour {
 	public AudioClip horn;
 	public GameObject _Drop_Stops;
 
-	private int _Station_Pickup_Flag =0;
-	private int _Station_Drop_Flag =0;
+	private int _Station_Pickup_Index =0;
+	private int _Station_Drop_Index =0;
 	
 	public GameObject _Pause_Screen;
 
@@ -46,9 +46,9 @@ public class GameManager : MonoBehaviour {
 		// Reseeds from the current generator, so runs are not reproducible.
 		Random.seed = Random.Range(15,255);
 		// Upper bound is exclusive: expects at least 10 pickup stops.
-		_Station_Pickup_Flag = Random.Range(0,10);
-		_Pickup_Stops.transform.GetChild(_Station_Pickup_Flag).gameObject.SetActive(true);
-		FindObjectOfType<LookTar>()._Tar = _Pickup_Stops.transform.GetChild(_Station_Pickup_Flag).GetChild(3);
+		_Station_Pickup_Index = Random.Range(0,10);
+		_Pickup_Stops.transform.GetChild(_Station_Pickup_Index).gameObject.SetActive(true);
+		FindObjectOfType<LookTar>()._Tar = _Pickup_Stops.transform.GetChild(_Station_Pickup_Index).GetChild(3);
 		// Picks one of children 3, 4 or 5 as spawn; the vehicle slots at those indices double as
 		// spawn points.
 		location = Random.Range(3,6);
@@ -61,14 +61,14 @@ public class GameManager : MonoBehaviour {
 	{
 		Random.seed = Random.Range(15,255);
 		// Only the first two drop stops are ever chosen.
-		_Station_Drop_Flag = Random.Range(0,2);
-		_Drop_Stops.transform.GetChild(_Station_Drop_Flag).gameObject.SetActive(true);
-		_Drop_Stops.transform.GetChild(_Station_Drop_Flag).gameObject.SetActive(true);
-		FindObjectOfType<LookTar>()._Tar = _Drop_Stops.transform.GetChild(_Station_Drop_Flag).GetChild(4);
+		_Station_Drop_Index = Random.Range(0,2);
+		_Drop_Stops.transform.GetChild(_Station_Drop_Index).gameObject.SetActive(true);
+		_Drop_Stops.transform.GetChild(_Station_Drop_Index).gameObject.SetActive(true);
+		FindObjectOfType<LookTar>()._Tar = _Drop_Stops.transform.GetChild(_Station_Drop_Index).GetChild(4);
 	}
 	
 	public void _Pause(){
-		StartCoroutine(ShowAdd());
+		StartCoroutine(ShowAd());
 		// Freezing time stops physics and timed coroutines until _Continue resets it.
 		Time.timeScale =0;
 		PlayerPrefs.SetInt("pausemenu",1);
@@ -108,7 +108,7 @@ public class GameManager : MonoBehaviour {
 		AudioSource.PlayClipAtPoint (horn, transform.position);
 	}
 
-	IEnumerator ShowAdd(){
+	IEnumerator ShowAd(){
 		while(!Advertisement.isReady()){
 			yield return null;
 		}

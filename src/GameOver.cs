@@ -25,7 +25,7 @@ public class GameOver : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		StartCoroutine(ShowAdd());
+		StartCoroutine(ShowAd());
 		if (PlayerPrefs.GetString ("GameOver") == "MissionCompleted") {
 			_Episode_Completed.SetActive (true);
 			// Unlocks only when the current episode is the newest unlocked one, so replaying an
@@ -81,7 +81,7 @@ public class GameOver : MonoBehaviour {
 	/// Polls every frame until an ad is ready, then shows it once; if none ever becomes ready the
 	/// coroutine runs until the scene unloads.
 	/// </summary>
-	IEnumerator ShowAdd(){
+	IEnumerator ShowAd(){
 		while(!Advertisement.isReady()){
 			yield return null;
 		}

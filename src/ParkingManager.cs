@@ -23,7 +23,7 @@ public class ParkingManager : MonoBehaviour {
 
 	public GameObject Traffic;
 	bool pickup_check;
-	bool drope_check;
+	bool drop_check;
 	TimeScript TimeIncrement;
 	// Use this for initialization
 	void Start () {
@@ -42,7 +42,7 @@ public class ParkingManager : MonoBehaviour {
 			transform.parent.GetChild (2).Translate (Vector3.forward * Time.deltaTime);
 		}
 		
-		if (drope_check == true) {
+		if (drop_check == true) {
 			transform.parent.GetChild (2).Translate (Vector3.forward * Time.deltaTime);
 		}
 	}
@@ -90,7 +90,7 @@ public class ParkingManager : MonoBehaviour {
 
 			if (transform.name == "ParkingDrop")
 			{
-				drope_check = true;
+				drop_check = true;
 
 				StartCoroutine("Complete");
                 transform.parent.GetChild(0).gameObject.SetActive(true);
