@@ -63,7 +63,6 @@ public class GameManager : MonoBehaviour {
 		// Only the first two drop stops are ever chosen.
 		_Station_Drop_Index = Random.Range(0,2);
 		_Drop_Stops.transform.GetChild(_Station_Drop_Index).gameObject.SetActive(true);
-		_Drop_Stops.transform.GetChild(_Station_Drop_Index).gameObject.SetActive(true);
 		FindObjectOfType<LookTar>()._Tar = _Drop_Stops.transform.GetChild(_Station_Drop_Index).GetChild(4);
 	}
 	

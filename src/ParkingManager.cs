@@ -56,7 +56,6 @@ public class ParkingManager : MonoBehaviour {
 			
 			
 			PlayerPrefs.SetFloat("race",0);
-			PlayerPrefs.SetFloat("race",0);
 			// The underside collider sits two levels below the vehicle root, which owns the
 			// Rigidbody; making it kinematic holds it still while it is snapped to the parking
 			// pose.
